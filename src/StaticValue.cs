@@ -1,0 +1,7 @@
+/// <summary>
+/// Declares no members and holds no state.
+/// </summary>
+public class StaticValue
+{
+
+}
