@@ -425,7 +425,7 @@ public class Rabbit : MonoBehaviour {
 
 			animator.Play(walkDirection.ToString());
 
-		}else if(walkDirection == RabbitDirection.TOP){
+		}else if(walkDirection == RabbitDirection.UP){
 
 			animator.transform.localScale = Vector3.one;
 
