@@ -116,7 +116,8 @@ public static class Scenes
 		land.water2 = Sprite(tiles.land, "water2", 0, 0, "water").gameObject;
 		land.water3 = Sprite(tiles.land, "water3", 0, 0, "water").gameObject;
 
-		GameObject body = Make("body", Make("rabbit", null, 0, -3.3f, -1), 0, 0);
+		float bottom = Camera.main.ScreenToWorldPoint(new Vector3(0, 0, 0)).y;
+		GameObject body = Make("body", Make("rabbit", null, 0, bottom + 0.54f, -1), 0, 0);
 		tiles.rabbit = body.AddComponent<Rabbit>();
 		tiles.rabbit.animator = Animator(body, 7, Clip("STOP", true), Clip("UP", true), Clip("DOWN", true), Clip("RIGHT", true),
 			Clip("TOP_RIGHT", true), Clip("BOTTOM_RIGHT", true), Clip("PICK", false, 3), Clip("JUMP", false));
@@ -143,7 +144,7 @@ public static class Scenes
 		tiles.tilebottom = 1.5f;
 		tiles.tileSize = 0.7f;
 
-		Mole().transform.localPosition = new Vector3(-4.8f, -3.35f, 1);
+		Mole().transform.localPosition = new Vector3(-4.8f, bottom + 0.2f, 1);
 	}
 
 	static GameObject Tile()
