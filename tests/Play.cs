@@ -25,10 +25,10 @@ public static class Play
 	}
 
 	/// <summary>Loads a scene on a fresh save and runs its first frame.</summary>
-	public static void Open(string scene)
+	public static void Open(string scene, int width = 1152, int height = 768)
 	{
-		Screen.width = 1152;
-		Screen.height = 768;
+		Screen.width = width;
+		Screen.height = height;
 		PlayerPrefs.DeleteAll();
 		Exchange.isEffect = true;
 		Exchange.levelUnlock = -1;
@@ -42,9 +42,9 @@ public static class Play
 	}
 
 	/// <summary>Opens the level from the map, as a player does.</summary>
-	public static void Round(int level, int seconds = 60)
+	public static void Round(int level, int seconds = 60, int width = 1152, int height = 768)
 	{
-		Open("map");
+		Open("map", width, height);
 		PlayerPrefs.SetInt("K_Number" + level, 0);
 		Exchange.maxTime = seconds;
 		Tap(Find(level.ToString()));
