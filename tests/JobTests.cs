@@ -85,9 +85,7 @@ public class JobTests
 	public void AWonRoundGivesFlowersAndUnlocksTheNextLevel()
 	{
 		Round(1);
-		GameObject result = (GameObject)Object.Instantiate(Get<PanelTile>().panelResultInstantiate);
-		result.SendMessage("init", 30);
-		Engine.Run(1.5f);
+		GameObject result = Result(30);
 		Assert.Equal(Vector3.one, result.transform.FindChild("flower3").localScale);
 		Assert.Equal(3, PlayerPrefs.GetInt("K_Number1", -1));
 		Assert.Equal(0, PlayerPrefs.GetInt("K_Number2", -1));

@@ -98,6 +98,15 @@ public static class Play
 		Engine.Run(0.9f);
 	}
 
+	/// <summary>Ends the round as PanelTile does, with the seconds left (-1: timed out), and waits out the slide-in.</summary>
+	public static GameObject Result(int leftTime)
+	{
+		GameObject result = (GameObject)Object.Instantiate(Get<PanelTile>().panelResultInstantiate);
+		result.SendMessage("init", leftTime);
+		Engine.Run(1.5f);
+		return result;
+	}
+
 	public static bool Heard(string line) { return lines.Contains("sound: play " + line); }
 
 	public static string Voice(string number)

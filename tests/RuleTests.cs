@@ -9,14 +9,6 @@ public class RuleTests
 {
 	const string Digits = "0|1|2|3|4|5|6|7|8|9";
 
-	static GameObject Result(int leftTime)
-	{
-		GameObject result = (GameObject)Object.Instantiate(Get<PanelTile>().panelResultInstantiate);
-		result.SendMessage("init", leftTime);
-		Engine.Run(1.5f);
-		return result;
-	}
-
 	[Theory]
 	[InlineData(1, Digits, false, false)]
 	[InlineData(2, Digits, false, true)]
