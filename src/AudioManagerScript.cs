@@ -29,7 +29,8 @@ public class AudioManagerScript
 	}
 
 	/// <summary>
-	/// Background music ignores Exchange.isEffect; every other method here is gated by it.
+	/// Background music and the sound pack's clips ignore Exchange.isEffect; every other method here
+	/// is gated by it.
 	/// </summary>
 	public void setBGmusic(bool b, string t){
 		mainAudioScript.receiveBG (b, t);
@@ -51,11 +52,10 @@ public class AudioManagerScript
 	}
 
 	/// <summary>
-	/// When Exchange.isEffect is false the bundle's clips are not stored at all.
+	/// The bundle's clips are stored whatever Exchange.isEffect is, so effects switched on later play.
 	/// </summary>
 	public void setEffectCommon(AssetBundle bundle){
-		if (Exchange.isEffect)
-			mainAudioScript.setEffectCommon (bundle);
+		mainAudioScript.setEffectCommon (bundle);
 	}
 
 	public void setLessTime(bool isLessTime){

@@ -145,11 +145,12 @@ public class MyTool
     {
         //换行代码
         //lineLength 每行个数
-		str=Regex.Replace(str, "rn",ENTER);
+		str=Regex.Replace(str, "\r\n",ENTER);
 		
         bool isHuifu = false;
         // lineLength of zero throws DivideByZeroException here.
-        if (str.Length % lineLength == 0)
+        int lastLine = str.Length - str.LastIndexOf('\n') - 1;
+        if (lastLine > 0 && lastLine % lineLength == 0)
         {
             //能整除的情况
             isHuifu = true;

@@ -231,6 +231,14 @@ public class RuleTests
 		Assert.False(Heard("2"));
 		Tap(Find("start"));
 		Assert.False(Heard("button"));
+		ItselfAudio audio = AudioManagerScript.getInstance().mainAudioScript;
+		AudioClip[] loaded = audio.effects;
+		audio.effects = new AudioClip[11];
+		Get<AndroidUnityInteraction>().loadSoundCommon();
+		Engine.Run(1);
+		AudioClip[] reloaded = audio.effects;
+		audio.effects = loaded;
+		Assert.All(reloaded, Assert.NotNull);
 	}
 
 	[Fact]
@@ -299,6 +307,9 @@ public class RuleTests
 		Assert.Equal("a%20b%3Fx%3D1", MyTool.getDataEncode("a b?x=1"));
 		Assert.Equal("a b?x=1", MyTool.getDataDecode("a%20b%3Fx%3D1"));
 		Assert.Equal("abc\ndef\ng", MyTool.getWrapByRegex("abcdefg", 3));
+		Assert.Equal("corn\nab\ncde", MyTool.getWrapByRegex("corn\r\nab\r\ncde", 5));
+		Assert.Equal("ab\ncd", MyTool.getWrapByRegex("ab\ncd", 5));
+		Assert.Equal("", MyTool.getWrapByRegex("", 3));
 	}
 
 	[Theory]
