@@ -148,7 +148,7 @@ public class MyTool
 		str=Regex.Replace(str, "\r\n",ENTER);
 		
         bool isHuifu = false;
-        // lineLength of zero throws DivideByZeroException here.
+        // lineLength of zero throws DivideByZeroException here when the last line is not empty.
         int lastLine = str.Length - str.LastIndexOf('\n') - 1;
         if (lastLine > 0 && lastLine % lineLength == 0)
         {
