@@ -10,7 +10,7 @@ public class Animal : MonoBehaviour
 	public tk2dSpriteAnimator animator;
 	public bool isVisible;
 
-	private Vector3 roatation;
+	private Vector3 rotation;
 
 	public void onClick()
 	{

@@ -27,8 +27,8 @@ public class ItselfKeyMonitor : MonoBehaviour {
 
 						if (Input.GetKeyDown (KeyCode.Escape) || Input.GetKeyDown (KeyCode.A)) {
 
-				// A is reported as Escape, because receiverKeyCode only acts on Escape.
-				keyMonitor.getInstance().receiverKeyCode(KeyCode.Escape);
+				// A is reported as Escape, because receiveKeyCode only acts on Escape.
+				keyMonitor.getInstance().receiveKeyCode(KeyCode.Escape);
 
 						}
 
@@ -62,7 +62,7 @@ public class keyMonitor{
 
 	
 
-	public void receiverKeyCode(KeyCode kc){
+	public void receiveKeyCode(KeyCode kc){
 
 		if (kc == KeyCode.Escape) {
 

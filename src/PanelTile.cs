@@ -140,7 +140,7 @@ public class PanelTile: MonoBehaviour {
 
 		if (!isOver) {
 
-			inputListerner ();
+			inputListener ();
 
 		}
 
@@ -150,7 +150,7 @@ public class PanelTile: MonoBehaviour {
 
 	
 
-	void inputListerner(){
+	void inputListener(){
 
 		if (Input.GetMouseButtonDown (0)) {
 
@@ -181,11 +181,11 @@ public class PanelTile: MonoBehaviour {
 					// list order.
 					if(number == target[0])
 
-					rabbit.reveiveInput(mousePos,"right",newobj); 
+					rabbit.receiveInput(mousePos,"right",newobj); 
 
 					else 
 
-					rabbit.reveiveInput(mousePos,"wrong",newobj);
+					rabbit.receiveInput(mousePos,"wrong",newobj);
 
 				} 
 
@@ -199,7 +199,7 @@ public class PanelTile: MonoBehaviour {
 
 					return;
 
-					rabbit.reveiveInput(mousePos,"wrong",newobj);
+					rabbit.receiveInput(mousePos,"wrong",newobj);
 
 				} 
 
@@ -207,13 +207,13 @@ public class PanelTile: MonoBehaviour {
 
 					startTip();
 
-					rabbit.reveiveInput(mousePos,"animal",newobj);
+					rabbit.receiveInput(mousePos,"animal",newobj);
 
 				} 
 
 				else if(newobj.name.Equals("land")){
 
-					rabbit.reveiveInput(mousePos,"land",null);
+					rabbit.receiveInput(mousePos,"land",null);
 
 				}
 

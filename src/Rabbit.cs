@@ -475,7 +475,7 @@ public class Rabbit : MonoBehaviour {
 	/// target is one of "land", "right", "wrong" or "animal". For every value except "land", tile
 	/// must be non-null.
 	/// </summary>
-	public void reveiveInput(Vector3 input,string target,GameObject tile){
+	public void receiveInput(Vector3 input,string target,GameObject tile){
 
 		if(isWaiting == false) return;
 

@@ -39,7 +39,7 @@ public class TileControl : MonoBehaviour {
 
 	
 
-	Vector3 roatation;
+	Vector3 rotation;
 
 	
 
@@ -116,9 +116,9 @@ public class TileControl : MonoBehaviour {
 
 			body.SetSprite("yxrandom"+color);
 
-			roatation = new Vector3 (0,0,Random.Range(-13f,13f) );
+			rotation = new Vector3 (0,0,Random.Range(-13f,13f) );
 
-			body.transform.localEulerAngles = roatation;
+			body.transform.localEulerAngles = rotation;
 
 			body.GetComponent<tk2dSprite> ().scale = new Vector3 (direction , 1 ,1);
 
@@ -126,9 +126,9 @@ public class TileControl : MonoBehaviour {
 
 		else{
 
-			roatation = new Vector3 (0,0,Random.Range(-13f,13f) );
+			rotation = new Vector3 (0,0,Random.Range(-13f,13f) );
 
-			body.transform.localEulerAngles =  roatation;
+			body.transform.localEulerAngles =  rotation;
 
 		}
 
@@ -175,7 +175,7 @@ public class TileControl : MonoBehaviour {
 		body.transform.DOKill (false);
 
 		// The base rotation is restored first, so repeated punches do not accumulate tilt.
-		body.transform.localEulerAngles = roatation;
+		body.transform.localEulerAngles = rotation;
 
 		if (Random.Range (0, 2) == 0) {
 

@@ -192,7 +192,7 @@ public class RuleTests
 		Round(1, 600);
 		Rabbit rabbit = Get<Rabbit>();
 		rabbit.transform.parent.position = new Vector3(0, -3, -1);
-		rabbit.reveiveInput(Camera.main.WorldToScreenPoint(new Vector3(x, y - 3, 0)), "land", null);
+		rabbit.receiveInput(Camera.main.WorldToScreenPoint(new Vector3(x, y - 3, 0)), "land", null);
 		Engine.Step();
 		Assert.Equal(clip, rabbit.animator.CurrentClip.name);
 		Assert.Equal(facing, rabbit.animator.transform.localScale.x);
@@ -214,7 +214,7 @@ public class RuleTests
 		Beside(near);
 		Tap(near);
 		lines.Clear();
-		Get<Rabbit>().reveiveInput(new Vector3(0, 0, 0), "land", null);
+		Get<Rabbit>().receiveInput(new Vector3(0, 0, 0), "land", null);
 		Assert.False(Heard("walk"));
 	}
 
