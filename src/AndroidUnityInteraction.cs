@@ -1,6 +1,5 @@
 using System.Collections;
 using UnityEngine;
-using System.Collections.Generic;
 
 public class AndroidUnityInteraction : MonoBehaviour
 {
@@ -25,7 +24,7 @@ public class AndroidUnityInteraction : MonoBehaviour
 		DontDestroyOnLoad(this);
 		// The tag of go becomes the XOR key that Decryption reads, so it must be set before
 		// loadSoundCommon starts.
-		Exchange.all2ToB = go.tag;
+		Exchange.soundPackKey = go.tag;
 		loadSoundCommon();
 		UTAshowAll (string.Empty);
 	}
@@ -91,7 +90,6 @@ public class AndroidUnityInteraction : MonoBehaviour
 
 	void LoadSoundAsset(byte[] decryptedData)
 	{
-		Dictionary<string, AudioClip> tempDic = new Dictionary<string, AudioClip> ();
 		// The bundle is unloaded with false right after its clips are stored in effects, so those
 		// clips stay usable.
 		AssetBundle bundle = AssetBundle.CreateFromMemoryImmediate(decryptedData);
@@ -119,9 +117,7 @@ public class AndroidUnityInteraction : MonoBehaviour
 			tempByte[i] = data[i];
 		}
 
-		string key = Exchange.all2ToB;
-		
-		packXor(tempByte, tempByte.Length, key);
+		packXor(tempByte, tempByte.Length, Exchange.soundPackKey);
 		
 		return tempByte;
 	}
@@ -130,17 +126,16 @@ public class AndroidUnityInteraction : MonoBehaviour
 	/// XORs each byte with the key's characters in turn, wrapping around; key "ab" over 5 bytes
 	/// uses a,b,a,b,a. Applying it twice restores the input.
 	/// </summary>
-	void packXor(byte[] _data, int _len, string _pstr)
+	void packXor(byte[] data, int length, string key)
 	{
-		int pos = _len;
-		int xorlen = 0;
+		int keyIndex = 0;
 		
-		for(int i = 0; i < pos; i++)
+		for(int i = 0; i < length; i++)
 		{
-			if(xorlen >= _pstr.Length){
-				xorlen = 0;
+			if(keyIndex >= key.Length){
+				keyIndex = 0;
 			}
-			_data[i] ^= (byte)_pstr[xorlen++];
+			data[i] ^= (byte)key[keyIndex++];
 		}
 	}
 	

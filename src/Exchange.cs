@@ -7,7 +7,7 @@ public static class Exchange
 	public static int maxTime = 60;
 	public static bool isBGSound = true;
 	public static bool isEffect = true;
-	public static string all2ToB;
+	public static string soundPackKey;
 	public static int levelNum;
 	// -1: no level was just unlocked.
 	public static int levelUnlock = -1;

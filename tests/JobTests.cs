@@ -11,7 +11,7 @@ public class JobTests
 	{
 		Assert.Contains("android: ShowAll()", boot);
 		Assert.Contains("scene: home", boot);
-		Assert.Equal(Scenes.PackKey, Exchange.all2ToB);
+		Assert.Equal(Scenes.PackKey, Exchange.soundPackKey);
 		AudioClip[] effects = GameObject.FindGameObjectWithTag("audio").GetComponent<ItselfAudio>().effects;
 		Assert.Equal(Enumerable.Range(1, 11).Select(i => i.ToString()), effects.Select(c => c.name));
 		Assert.All(effects, c => Assert.True(c.length > 0));
