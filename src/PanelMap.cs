@@ -102,8 +102,8 @@ public class PanelMap : MonoBehaviour {
         }
         Exchange.levelNum = selectedNum;
         string numStr = string.Empty;
-        bool h = false;
-        bool v = false;
+        bool isHidden = false;
+        bool hasFakes = false;
         // Number set is chosen per block of six levels: 1-6 digits, 7-12 evens, 13-18 odds, 19 and
         // up tens.
         if (Exchange.levelNum <= 6) {
@@ -119,34 +119,34 @@ public class PanelMap : MonoBehaviour {
             numStr = "10|20|30|40|50|60|70|80|90|100";
             AudioManagerScript.getInstance ().playEffect (8);
         }
-        // Layout cycles every 6 levels within each number set: 1 plain, 2 v, 3 plain with the set
-        // doubled, 4 v doubled, 5 h, 0 (levels 6, 12, 18, 24) both h and v.
+        // Layout cycles every 6 levels within each number set: 1 plain, 2 fakes, 3 plain with the
+        // set doubled, 4 fakes doubled, 5 hidden, 0 (levels 6, 12, 18, 24) both hidden and fakes.
         if (Exchange.levelNum % 6 == 1) {
-            h = false;
-            v = false;
+            isHidden = false;
+            hasFakes = false;
         } else if (Exchange.levelNum % 6 == 2) {
-            h = false;
-            v = true;
+            isHidden = false;
+            hasFakes = true;
         } else if (Exchange.levelNum % 6 == 3) {
-            h = false;
-            v = false;
+            isHidden = false;
+            hasFakes = false;
             // Doubling repeats each value, so Split gives 20 entries instead of 10.
             numStr = numStr + "|" + numStr;
         } else if (Exchange.levelNum % 6 == 4) {
-            h = false;
-            v = true;
+            isHidden = false;
+            hasFakes = true;
             numStr = numStr + "|" + numStr;
         } else if (Exchange.levelNum % 6 == 5) {
-            h = true;
-            v = false;
+            isHidden = true;
+            hasFakes = false;
         } else if (Exchange.levelNum % 6 == 0) {
-            h = true;
-            v = true;
+            isHidden = true;
+            hasFakes = true;
         }
         Exchange.obs = null;
-        // The game scene reads the number array and the h and v flags from Exchange.obs, in this
-        // order.
-        Exchange.obs = new object[]{numStr.Split('|'),h,v};
+        // The game scene reads the number array and the isHidden and hasFakes flags from
+        // Exchange.obs, in this order.
+        Exchange.obs = new object[]{numStr.Split('|'),isHidden,hasFakes};
         Application.LoadLevel ("game");
     }
     IEnumerator waitUnlock(Transform t){

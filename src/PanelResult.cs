@@ -152,65 +152,65 @@ public class PanelResult : MonoBehaviour
 		if(Exchange.levelNum>=24){
 			Application.LoadLevel("map");
 		}else{
-			bool isStraight=false;
-			bool isLong=false;
+			bool isHidden=false;
+			bool hasFakes=false;
 			Exchange.levelNum+=1;
 			Exchange.obs=null;
-			string lastCount=string.Empty;
+			string numStr=string.Empty;
 			// The level band picks the number sequence: 1-6 counts by one, 7-12 by evens, 13-18 by
 			// odds, and 19 and above by tens.
 			if(Exchange.levelNum<=6)
 			{
-				lastCount="0|1|2|3|4|5|6|7|8|9";
+				numStr="0|1|2|3|4|5|6|7|8|9";
 				AudioManagerScript.getInstance().playEffect(5);
 			}
 			else if(Exchange.levelNum>=7 && Exchange.levelNum<=12)
 			{
-				lastCount="0|2|4|6|8|10|12|14|16|18";
+				numStr="0|2|4|6|8|10|12|14|16|18";
 				AudioManagerScript.getInstance().playEffect(6);
 			}
 			else if(Exchange.levelNum>=13 && Exchange.levelNum<=18)
 			{
-				lastCount="1|3|5|7|9|11|13|15|17|19";
+				numStr="1|3|5|7|9|11|13|15|17|19";
 				AudioManagerScript.getInstance().playEffect(7);
 			}
 			else if(Exchange.levelNum>=19)
 			{
-				lastCount="10|20|30|40|50|60|70|80|90|100";
+				numStr="10|20|30|40|50|60|70|80|90|100";
 				AudioManagerScript.getInstance().playEffect(8);
 			}
 			// levelNum % 6 picks the layout. Remainders 3 and 4 double the sequence, for example
-			// "0|1|…|9|0|1|…|9" gives 20 entries. Remainders 5 and 0 set isStraight, and the even
-			// remainders set isLong.
+			// "0|1|…|9|0|1|…|9" gives 20 entries. Remainders 5 and 0 set isHidden, and the even
+			// remainders set hasFakes.
 			if(Exchange.levelNum%6==1)
 			{
-				isStraight=false;
-				isLong=false;
+				isHidden=false;
+				hasFakes=false;
 			}else if(Exchange.levelNum%6==2)
 			{
-				isStraight=false;
-				isLong=true;
+				isHidden=false;
+				hasFakes=true;
 			}else if(Exchange.levelNum%6==3)
 			{
-				isStraight=false;
-				isLong=false;
-				lastCount+="|"+lastCount;
+				isHidden=false;
+				hasFakes=false;
+				numStr+="|"+numStr;
 			}else if(Exchange.levelNum%6==4)
 			{
-				isStraight=false;
-				isLong=true;
-				lastCount+="|"+lastCount;
+				isHidden=false;
+				hasFakes=true;
+				numStr+="|"+numStr;
 			}else if(Exchange.levelNum%6==5)
 			{
-				isStraight=true;
-				isLong=false;
+				isHidden=true;
+				hasFakes=false;
 			}else if(Exchange.levelNum%6==0)
 			{
-				isStraight=true;
-				isLong=true;
+				isHidden=true;
+				hasFakes=true;
 			}
-			// The game scene reads this as the sequence array, isStraight and isLong.
-			Exchange.obs=new object[]{lastCount.Split('|'),isStraight,isLong};
+			// The game scene reads this as the sequence array, isHidden and hasFakes.
+			Exchange.obs=new object[]{numStr.Split('|'),isHidden,hasFakes};
 
 			Application.LoadLevel("game");
 		}

@@ -301,9 +301,9 @@ public class PanelTile: MonoBehaviour {
 
 		string[] tar = obs [0] as string[];
 
-		bool isH = (bool)obs [1];
+		bool isHidden = (bool)obs [1];
 
-		bool isLever = (bool)obs [2];
+		bool hasFakes = (bool)obs [2];
 
 		
 
@@ -343,7 +343,7 @@ public class PanelTile: MonoBehaviour {
 
 			GameObject newNum = (GameObject)Instantiate (numberInstantiate);
 
-			newNum.GetComponent<TileControl>().setData (target [j-1], false, isH);
+			newNum.GetComponent<TileControl>().setData (target [j-1], false, isHidden);
 
 			newNum.name  = "target";
 
@@ -358,7 +358,7 @@ public class PanelTile: MonoBehaviour {
 		// Without decoy mode, the pool holds one blank per non-target slot plus 5 items. Only as
 		// many draws happen as there are free slots, so the extra 5 entries only skew which draws
 		// give items.
-		if (!isLever) {
+		if (!hasFakes) {
 
 			
 
@@ -449,7 +449,7 @@ public class PanelTile: MonoBehaviour {
 
 				GameObject newFake = (GameObject)Instantiate(fakeInstantiate);
 
-				newFake.GetComponent<TileControl>().setData(target[Random.Range(0,target.Count)],true,isH);
+				newFake.GetComponent<TileControl>().setData(target[Random.Range(0,target.Count)],true,isHidden);
 
 				newFake.name = "fake";
 
