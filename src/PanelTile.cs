@@ -45,7 +45,7 @@ public class PanelTile: MonoBehaviour {
 
 	
 
-	private float k;
+	private float screenScale;
 
 	
 
@@ -228,14 +228,14 @@ public class PanelTile: MonoBehaviour {
 	
 
 	/// <summary>
-	/// k is the screen scale factor, and the land is stretched along whichever axis is shorter
-	/// relative to the design aspect.
+	/// Sets screenScale, and stretches the land along whichever axis is shorter relative to the
+	/// design aspect.
 	/// </summary>
 	void UIAdjustment(){
 
 		if (UIadaptation.getXY ().x >= UIadaptation.getXY ().y) {
 
-			k = UIadaptation.getOnly();
+			screenScale = UIadaptation.getOnly();
 
 			land.transform.localScale = new Vector3(1, UIadaptation.getOnly(), 1);
 
@@ -245,7 +245,7 @@ public class PanelTile: MonoBehaviour {
 
 		} else {
 
-			k = UIadaptation.getOnly();
+			screenScale = UIadaptation.getOnly();
 
 			land.transform.localScale = new Vector3(UIadaptation.getOnly(), 1, 1);
 
@@ -299,7 +299,7 @@ public class PanelTile: MonoBehaviour {
 
 		
 
-		string[] tar = obs [0] as string[];
+		string[] numbers = obs [0] as string[];
 
 		bool isHidden = (bool)obs [1];
 
@@ -309,9 +309,9 @@ public class PanelTile: MonoBehaviour {
 
 		
 
-		for (int i = 1; i <= tar.Length; i++) {
+		for (int i = 1; i <= numbers.Length; i++) {
 
-			target.Add (int.Parse (tar [i - 1]));
+			target.Add (int.Parse (numbers [i - 1]));
 
 		}
 
@@ -321,15 +321,15 @@ public class PanelTile: MonoBehaviour {
 
 		
 
-		List<int> tmp = new List<int> ();
+		List<int> freeSlots = new List<int> ();
 
-		List<int> tmp1 = new List<int> ();
+		List<int> fillers = new List<int> ();
 
 		
 
 		for (int i = 1; i <= maxTile; i++) {
 
-			tmp.Add (i);
+			freeSlots.Add (i);
 
 		}
 
@@ -339,7 +339,7 @@ public class PanelTile: MonoBehaviour {
 
 			// Picks a free slot uniformly; slots are removed once used, so two targets never share
 			// a slot.
-			int k = Random.Range (1, tmp.Count+1);
+			int k = Random.Range (1, freeSlots.Count+1);
 
 			GameObject newNum = (GameObject)Instantiate (numberInstantiate);
 
@@ -347,9 +347,9 @@ public class PanelTile: MonoBehaviour {
 
 			newNum.name  = "target";
 
-			tileDic.Add (tmp [k-1], newNum);
+			tileDic.Add (freeSlots [k-1], newNum);
 
-			tmp.RemoveAt(k-1);
+			freeSlots.RemoveAt(k-1);
 
 		}
 
@@ -364,7 +364,7 @@ public class PanelTile: MonoBehaviour {
 
 			for (int j = 1; j <= maxTile-target.Count; j++) {
 
-				tmp1.Add(0);
+				fillers.Add(0);
 
 			}
 
@@ -372,7 +372,7 @@ public class PanelTile: MonoBehaviour {
 
 			for (int j = 1; j <= 5; j++) {
 
-				tmp1.Add (-3);
+				fillers.Add (-3);
 
 			}
 
@@ -380,44 +380,44 @@ public class PanelTile: MonoBehaviour {
 
 			
 
-			int fake = maxTile - target.Count;
+			int slotsLeft = maxTile - target.Count;
 
 			
 
-			// Four equal groups of blanks, decoys, skips and items, each of size fake/4 + 1. For
-			// example, 5 targets give 30 free slots and groups of 8, so the pool of 32 always has
-			// enough entries.
-			int random = fake/4 + 1;
+			// Four equal groups of blanks, decoys, skips and items, each of size slotsLeft/4 + 1.
+			// For example, 5 targets give 30 free slots and groups of 8, so the pool of 32 always
+			// has enough entries.
+			int groupSize = slotsLeft/4 + 1;
 
 			
 
-			for(int j = 1; j <= random; j++){
+			for(int j = 1; j <= groupSize; j++){
 
-				tmp1.Add(0);
+				fillers.Add(0);
 
 			}
 
 			
 
-			for (int j = 1; j <= random; j++) {
+			for (int j = 1; j <= groupSize; j++) {
 
-				tmp1.Add (-1);
-
-			}
-
-			
-
-			for (int j = 1; j <= random; j++) {
-
-				tmp1.Add (-2);
+				fillers.Add (-1);
 
 			}
 
 			
 
-			for (int j = 1; j <= random; j++) {
+			for (int j = 1; j <= groupSize; j++) {
 
-				tmp1.Add (-3);}
+				fillers.Add (-2);
+
+			}
+
+			
+
+			for (int j = 1; j <= groupSize; j++) {
+
+				fillers.Add (-3);}
 
 			
 
@@ -433,19 +433,19 @@ public class PanelTile: MonoBehaviour {
 
 			
 
-			int k = Random.Range (1, tmp1.Count+1);
+			int k = Random.Range (1, fillers.Count+1);
 
 			
 
-			if(tmp1[k-1] == 0){
+			if(fillers[k-1] == 0){
 
 				tileDic.Add(j,null);
 
-				tmp1.RemoveAt(k-1);
+				fillers.RemoveAt(k-1);
 
 			}
 
-			else if(tmp1[k-1] == -1){
+			else if(fillers[k-1] == -1){
 
 				GameObject newFake = (GameObject)Instantiate(fakeInstantiate);
 
@@ -455,11 +455,11 @@ public class PanelTile: MonoBehaviour {
 
 				tileDic.Add(j,newFake);
 
-				tmp1.RemoveAt(k-1);
+				fillers.RemoveAt(k-1);
 
 			}
 
-			else if(tmp1[k-1] == -2){
+			else if(fillers[k-1] == -2){
 
 				// A -2 draw is never removed from the pool and leaves the slot out of tileDic. It
 				// can be drawn again, so the number of empty slots varies from round to round.
@@ -467,7 +467,7 @@ public class PanelTile: MonoBehaviour {
 
 			}
 
-			else if(tmp1[k-1] == -3){
+			else if(fillers[k-1] == -3){
 
 				GameObject newItem;
 
@@ -489,7 +489,7 @@ public class PanelTile: MonoBehaviour {
 
 				tileDic.Add(j,newItem);
 
-				tmp1.RemoveAt(k-1);
+				fillers.RemoveAt(k-1);
 
 			}
 
@@ -499,9 +499,9 @@ public class PanelTile: MonoBehaviour {
 
 		
 
-		tmp.Clear ();
+		freeSlots.Clear ();
 
-		tmp1.Clear ();
+		fillers.Clear ();
 
 		
 
@@ -521,11 +521,11 @@ public class PanelTile: MonoBehaviour {
 
 		
 
-		// The top and bottom margins are scaled by k squared, and this is done in place. Calling
-		// tileUI twice would compound the scaling.
-		tiletop *= k * k;
+		// The top and bottom margins are scaled by screenScale squared, and this is done in place.
+		// Calling tileUI twice would compound the scaling.
+		tiletop *= screenScale * screenScale;
 
-		tilebottom *= k * k;
+		tilebottom *= screenScale * screenScale;
 
 		
 
@@ -555,31 +555,31 @@ public class PanelTile: MonoBehaviour {
 
 		
 
-		foreach (KeyValuePair<int,GameObject> obs in tileDic) {
+		foreach (KeyValuePair<int,GameObject> tile in tileDic) {
 
-			if(obs.Value != null){
+			if(tile.Value != null){
 
-				obs.Value.transform.parent = this.transform;
+				tile.Value.transform.parent = this.transform;
 
-				int temp = obs.Key;
+				int slot = tile.Key;
 
 				int line = 0;
 
-				int column_s = 0;
+				int slotColumn = 0;
 
 				// Maps a 1-based slot number to a row and column, 9 per row. For example, slot 18
 				// gives row 2, column 9, and slot 19 gives row 3, column 1.
-				if(temp%column == 0){
+				if(slot%column == 0){
 
-					line = temp/column;
+					line = slot/column;
 
-					column_s = column;
+					slotColumn = column;
 
 				}else{
 
-					line = temp/column+1;
+					line = slot/column+1;
 
-					column_s = temp%column;
+					slotColumn = slot%column;
 
 				}
 
@@ -589,26 +589,26 @@ public class PanelTile: MonoBehaviour {
 				// second's, so the rows are staggered.
 				if(line == 1){
 
-					obs.Value.transform.localPosition = new Vector3(line1Start.x + (column_s-1) * (tilespaceLine1 + tileSize),line1Start.y - (line-1) * (linespace + tileSize),0);
+					tile.Value.transform.localPosition = new Vector3(line1Start.x + (slotColumn-1) * (tilespaceLine1 + tileSize),line1Start.y - (line-1) * (linespace + tileSize),0);
 
 				}else if(line == 2){
 
-					obs.Value.transform.localPosition = new Vector3(line2Start.x + (column_s-1) * (tilespaceLine2 + tileSize),line2Start.y - (line-1) * (linespace + tileSize),0);
+					tile.Value.transform.localPosition = new Vector3(line2Start.x + (slotColumn-1) * (tilespaceLine2 + tileSize),line2Start.y - (line-1) * (linespace + tileSize),0);
 
 				}else if(line == 3){
 
-					obs.Value.transform.localPosition = new Vector3(line1Start.x + (column_s-1) * (tilespaceLine1 + tileSize),line1Start.y - (line-1) * (linespace + tileSize),0);
+					tile.Value.transform.localPosition = new Vector3(line1Start.x + (slotColumn-1) * (tilespaceLine1 + tileSize),line1Start.y - (line-1) * (linespace + tileSize),0);
 
 				}else if(line == 4){
 
-					obs.Value.transform.localPosition = new Vector3(line2Start.x + (column_s-1) * (tilespaceLine2 + tileSize),line2Start.y - (line-1) * (linespace + tileSize),0);
+					tile.Value.transform.localPosition = new Vector3(line2Start.x + (slotColumn-1) * (tilespaceLine2 + tileSize),line2Start.y - (line-1) * (linespace + tileSize),0);
 
 				}
 
 				
 
 				// Small random jitter added so the grid does not look rigid.
-				obs.Value.transform.localPosition += new Vector3(Random.Range(-0.2f,0.2f),Random.Range(-0.2f,0.2f),0);
+				tile.Value.transform.localPosition += new Vector3(Random.Range(-0.2f,0.2f),Random.Range(-0.2f,0.2f),0);
 
 			}
 
