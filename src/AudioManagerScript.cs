@@ -32,13 +32,13 @@ public class AudioManagerScript
 	/// Background music and the sound pack's clips ignore Exchange.isEffect; every other method here
 	/// is gated by it.
 	/// </summary>
-	public void setBGmusic(bool b, string t){
-		mainAudioScript.receiveBG (b, t);
+	public void setBGmusic(bool isOn, string type){
+		mainAudioScript.receiveBG (isOn, type);
 	}
 
-	public void playButton(string t){
+	public void playButton(string type){
 		if (Exchange.isEffect)
-			mainAudioScript.receiveButton (t);
+			mainAudioScript.receiveButton (type);
 	}
 
 	public void playNumber(string str){

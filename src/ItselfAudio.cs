@@ -19,7 +19,7 @@ public class ItselfAudio : MonoBehaviour
 
 	private bool	isLessTime;
 	private string	bgType = "map";
-	private string	soundName = "KNumber";
+	private string	numberFolder = "KNumber";
 
 	/// <summary>
 	/// Selects the number sound folder by system language.
@@ -27,9 +27,9 @@ public class ItselfAudio : MonoBehaviour
 	void Start()
 	{
 		if (Application.systemLanguage.Equals(SystemLanguage.Chinese))
-			soundName = "KNumber/CN/";
+			numberFolder = "KNumber/CN/";
 		else
-			soundName = "KNumber/EN/";
+			numberFolder = "KNumber/EN/";
 	}
 	/// <summary>
 	/// Keeps this object alive across scene loads.
@@ -43,9 +43,9 @@ public class ItselfAudio : MonoBehaviour
 	/// "map" selects map music, any other value game music; a playing track restarts only when the
 	/// clip differs. false stops it.
 	/// </summary>
-	public void receiveBG(bool b, string t){
-		bgType = t;
-		if (b) {
+	public void receiveBG(bool isOn, string type){
+		bgType = type;
+		if (isOn) {
 			if (!m_AudioBG.isPlaying){
 				if (bgType.Equals("map")){
 					m_AudioBG.clip = acBGMap;
@@ -73,39 +73,38 @@ public class ItselfAudio : MonoBehaviour
 		}
 	}
 
-	public void receiveButton(string t){
+	public void receiveButton(string type){
 		// Each one-shot sound gets its own AudioSource so several can overlap; waitToDestroy
 		// removes it after the clip ends.
-		AudioSource m_AudioEffect = gameObject.AddComponent<AudioSource>();
-		if (t.Equals ("nor")) {
-			m_AudioEffect.clip = acButtonNormal;
-			m_AudioEffect.Play();
-			StartCoroutine(waitToDestroy(m_AudioEffect));
-		}else if (t.Equals("purple")){
-			m_AudioEffect.clip = acButtonNormal;
+		AudioSource source = gameObject.AddComponent<AudioSource>();
+		if (type.Equals ("nor")) {
+			source.clip = acButtonNormal;
+			source.Play();
+			StartCoroutine(waitToDestroy(source));
+		}else if (type.Equals("purple")){
+			source.clip = acButtonNormal;
 			// The 0.2 s delay is added to the destroy wait so the source lives until the delayed
 			// clip finishes.
-			m_AudioEffect.PlayDelayed(0.2f);
-			StartCoroutine(waitToDestroy(m_AudioEffect, 0.2f));
+			source.PlayDelayed(0.2f);
+			StartCoroutine(waitToDestroy(source, 0.2f));
 		}
 	}
 
 	public void receiveNumber(string str){
 		// Frees number clips loaded earlier by Resources.Load before loading the next one.
 		Resources.UnloadUnusedAssets ();
-		AudioSource m_AudioEffect = gameObject.AddComponent<AudioSource>();
+		AudioSource source = gameObject.AddComponent<AudioSource>();
 		// Path is the language folder plus str, e.g. "KNumber/EN/" + "3".
-		AudioClip clip = (AudioClip)Resources.Load (soundName + str);
-		m_AudioEffect.clip = clip;
-		m_AudioEffect.Play();
-		StartCoroutine(waitToDestroy(m_AudioEffect));
+		source.clip = (AudioClip)Resources.Load (numberFolder + str);
+		source.Play();
+		StartCoroutine(waitToDestroy(source));
 	}
 
 	public void receiveSuccess(){
-		AudioSource m_AudioEffect = gameObject.AddComponent<AudioSource>();
-		m_AudioEffect.clip = acSuccess;
-		m_AudioEffect.Play();
-		StartCoroutine(waitToDestroy(m_AudioEffect));
+		AudioSource source = gameObject.AddComponent<AudioSource>();
+		source.clip = acSuccess;
+		source.Play();
+		StartCoroutine(waitToDestroy(source));
 	}
 	
 	public void playEffect(int i){
@@ -180,17 +179,17 @@ public class ItselfAudio : MonoBehaviour
 	}
 	
 	public void playOut(){
-		AudioSource m_AudioEffect = gameObject.AddComponent<AudioSource>();
-		m_AudioEffect.clip = acOut;
-		m_AudioEffect.Play();
-		StartCoroutine(waitToDestroy(m_AudioEffect));
+		AudioSource source = gameObject.AddComponent<AudioSource>();
+		source.clip = acOut;
+		source.Play();
+		StartCoroutine(waitToDestroy(source));
 	}
 	
 	public void playWalk(){
-		AudioSource m_AudioEffect = gameObject.AddComponent<AudioSource>();
-		m_AudioEffect.clip = acWalk;
-		m_AudioEffect.Play ();
-		StartCoroutine(waitToDestroy(m_AudioEffect));
+		AudioSource source = gameObject.AddComponent<AudioSource>();
+		source.clip = acWalk;
+		source.Play ();
+		StartCoroutine(waitToDestroy(source));
 	}
 
 	IEnumerator waitToDestroy(AudioSource au){
