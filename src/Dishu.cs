@@ -66,13 +66,13 @@ public class Dishu : MonoBehaviour
 			yumi.transform.parent = null;
 			yumi.transform.position = new Vector3 (yumi.transform.position.x, yumi.transform.position.y, 0f);
 			yumi.transform.DOLocalRotate (new Vector3(0f, 0f, 360f), 0.7f, RotateMode.LocalAxisAdd).SetLoops(-1);
-			float val = 0f;
+			float elapsed = 0f;
 			Color endColor = new Color (1f, 1f, 1f, 0f);
 			yumi.SetActive (true);
 			yumi.transform.DOMove ((yumi.transform.position + new Vector3(Random.Range(-3f, 3f), Random.Range(3f, 4f), 0f)), 1f).OnUpdate(() =>{
-				val += Time.deltaTime;
-				// val grows from 0 to about 1 over the 1 s move, fading yumi to transparent.
-				yumi.transform.GetComponent<tk2dSprite>().color = Color.Lerp(Color.white, endColor, val/1);
+				elapsed += Time.deltaTime;
+				// elapsed grows from 0 to about 1 over the 1 s move, fading yumi to transparent.
+				yumi.transform.GetComponent<tk2dSprite>().color = Color.Lerp(Color.white, endColor, elapsed);
 			}).OnComplete(() =>{
 				Destroy (yumi);
 			});

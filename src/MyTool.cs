@@ -45,7 +45,7 @@ public class MyTool
                 XmlNode xn = nodeList[i - 1];
                 if (xn.Name == "string")
                 {
-                    s = xn.InnerText.ToString();
+                    s = xn.InnerText;
                     // Replaces the literal four-character escape sequence backslash-r-backslash-n,
                     // not real line breaks.
                     s = s.Replace("\\r\\n", ENTER);
@@ -147,18 +147,18 @@ public class MyTool
         //lineLength 每行个数
 		str=Regex.Replace(str, "\r\n",ENTER);
 		
-        bool isHuifu = false;
+        bool removeLastNewline = false;
         // lineLength of zero throws DivideByZeroException here when the last line is not empty.
         int lastLine = str.Length - str.LastIndexOf('\n') - 1;
         if (lastLine > 0 && lastLine % lineLength == 0)
         {
             //能整除的情况
-            isHuifu = true;
+            removeLastNewline = true;
         }
         // Dot does not match newlines, so counting restarts after each existing line break.
         str = Regex.Replace(str, "(.{" + lineLength + "})", "$1\n");
         // Length 6 with lineLength 3 gives "abc\ndef\n"; the trailing newline is removed.
-        if (isHuifu)
+        if (removeLastNewline)
         {
             //消除换行的最后一个字符
             str = str.Remove(str.Length - 1);

@@ -543,9 +543,9 @@ public class PanelTile: MonoBehaviour {
 
 		
 
-		tilespaceLine1 = (11.52f * UIadaptation.getXY ().x * 1 - tileLeftLine1 - tileRightLine1 - column * tileSize) / (column - 1);
+		tilespaceLine1 = (11.52f * UIadaptation.getXY ().x - tileLeftLine1 - tileRightLine1 - column * tileSize) / (column - 1);
 
-		tilespaceLine2 = (11.52f * UIadaptation.getXY ().x * 1 - tileLeftLine2 - tileRightLine2 - column * tileSize) / (column - 1);
+		tilespaceLine2 = (11.52f * UIadaptation.getXY ().x - tileLeftLine2 - tileRightLine2 - column * tileSize) / (column - 1);
 
 		// Vertical gap between the 4 rows: the height left after the margins and four tile
 		// heights, split into 3 gaps.

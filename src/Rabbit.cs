@@ -284,11 +284,11 @@ public class Rabbit : MonoBehaviour {
 
 						
 
-						float deltaTime = 0;
+						float elapsed = 0;
 
 						
 
-						Color c1 = new Color(1,1,1,0);
+						Color endColor = new Color(1,1,1,0);
 
 						float r =-1;
 
@@ -310,9 +310,9 @@ public class Rabbit : MonoBehaviour {
 							
 							delegate() {
 
-							deltaTime += Time.deltaTime;
+							elapsed += Time.deltaTime;
 
-							luo.transform.GetComponent<tk2dSprite>().color = Color.Lerp(Color.white,c1,deltaTime/1f);
+							luo.transform.GetComponent<tk2dSprite>().color = Color.Lerp(Color.white,endColor,elapsed);
 
 						}).OnComplete (
 							
@@ -529,9 +529,7 @@ public class Rabbit : MonoBehaviour {
 
 			
 
-			RabbitDirection newDirection = VectorAngle(v1,currentInput);
-
-			walk(newDirection);
+			walk(VectorAngle(v1,currentInput));
 
 			
 
@@ -553,9 +551,7 @@ public class Rabbit : MonoBehaviour {
 
 			
 
-			RabbitDirection newDirection = VectorAngle(v1,currentInput);
-
-			walk(newDirection);
+			walk(VectorAngle(v1,currentInput));
 
 			
 

@@ -120,7 +120,7 @@ public class TileControl : MonoBehaviour {
 
 			body.transform.localEulerAngles = rotation;
 
-			body.GetComponent<tk2dSprite> ().scale = new Vector3 (direction , 1 ,1);
+			body.scale = new Vector3 (direction , 1 ,1);
 
 		}
 

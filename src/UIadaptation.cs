@@ -38,15 +38,11 @@ public class UIadaptation
         // Returns the smaller axis factor; equal aspect falls into the first branch and yields 1.
         if (w >= h)
         {
-            float x = 1;
-            float y =  h / w;
-            return y;
+            return h / w;
         }
         else
         {
-            float y = 1;
-            float x =  w / h;
-            return x;
+            return w / h;
         }
     }
 }
