@@ -3,7 +3,6 @@ using UnityEngine;
 
 using DG.Tweening;
 
-using AnimationOrTween;
 
 
 
