@@ -95,8 +95,8 @@ public class PanelMap : MonoBehaviour {
         int selectedNum = int.Parse (item.gameObject.name);
         // Clicks on locked levels are ignored; level 1 skips the check because it is never locked.
         if (selectedNum != 1) {
-            int starNum = PlayerPrefs.GetInt ("K_Number" + selectedNum.ToString (), -1);
-            if (starNum == -1) {
+            int starsNum = PlayerPrefs.GetInt ("K_Number" + selectedNum.ToString (), -1);
+            if (starsNum == -1) {
                 return;
             }
         }

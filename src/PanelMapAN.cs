@@ -19,11 +19,9 @@ public class PanelMapAN : MonoBehaviour
 	{
 		if(type.Equals("map")){
 			iTween.MoveTo(snake1,iTween.Hash("space","local","path",snakePath.nodes.ToArray(),"speed",UnityEngine.Random.Range(1.0f,2.0f),"easeType",iTween.EaseType.linear,"orienttopath",true,"looptype",iTween.LoopType.loop));
-			// This aliases snakePath.nodes, so Reverse flips the shared path in place. snake1
-			// already received its own array copy.
-			System.Collections.Generic.List<Vector3> alist1=snakePath.nodes;
-			alist1.Reverse();
-			iTween.MoveTo(snake2,iTween.Hash("space","local","path",alist1.ToArray(),"speed",UnityEngine.Random.Range(1.0f,2.0f),"easeType",iTween.EaseType.linear,"orienttopath",true,"looptype",iTween.LoopType.loop));
+			// Reverse flips the shared path in place. snake1 already received its own array copy.
+			snakePath.nodes.Reverse();
+			iTween.MoveTo(snake2,iTween.Hash("space","local","path",snakePath.nodes.ToArray(),"speed",UnityEngine.Random.Range(1.0f,2.0f),"easeType",iTween.EaseType.linear,"orienttopath",true,"looptype",iTween.LoopType.loop));
 		}
 	}
 
@@ -36,9 +34,8 @@ public class PanelMapAN : MonoBehaviour
 			snakePath.nodes[i]+=new Vector3(0,t,0);
 		}
 		iTween.MoveTo(snake1,iTween.Hash("space","local","path",snakePath.nodes.ToArray(),"speed",UnityEngine.Random.Range(2.0f,3f),"easeType",iTween.EaseType.linear,"orienttopath",true,"looptype",iTween.LoopType.loop));
-		System.Collections.Generic.List<Vector3> alist1=snakePath.nodes;
-		alist1.Reverse();
-		iTween.MoveTo(snake2,iTween.Hash("space","local","path",alist1.ToArray(),"speed",UnityEngine.Random.Range(2.0f,3f),"easeType",iTween.EaseType.linear,"orienttopath",true,"looptype",iTween.LoopType.loop));
+		snakePath.nodes.Reverse();
+		iTween.MoveTo(snake2,iTween.Hash("space","local","path",snakePath.nodes.ToArray(),"speed",UnityEngine.Random.Range(2.0f,3f),"easeType",iTween.EaseType.linear,"orienttopath",true,"looptype",iTween.LoopType.loop));
 	}
 
 	void onSnake()
