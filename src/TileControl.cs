@@ -77,15 +77,15 @@ public class TileControl : MonoBehaviour {
 	
 
 	/// <summary>
-	/// The isVisible parameter means the number starts hidden, so the nameplate is switched off.
+	/// isHidden means the number starts hidden, so the nameplate is switched off.
 	/// </summary>
-	public void setData(int num,bool isFake = false, bool isVisible=false){
+	public void setData(int num,bool isFake = false, bool isHidden=false){
 
 		this.num.text = num.ToString ();
 
-		this.isVisible = isVisible;
+		this.isVisible = isHidden;
 
-		if(isVisible){
+		if(isHidden){
 
 			nameplate.SetActive(false);
 
